@@ -1,0 +1,3 @@
+namespace LANBERO.Domain.Exceptions;
+
+public class DuplicateItemException(string message) : Exception(message);
